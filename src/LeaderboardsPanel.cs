@@ -56,7 +56,7 @@ public class LeaderboardsPanel : PopUpPanel {
 					bool oneOfThemIsUnlocked = false;
 					foreach(KeyValuePair<string, PlayerCharacter> kvp in PlayerParameters.getInstance().charactersDict) {
 						foreach(PlayerAttack attack in kvp.Value.attackList) {
-							if(attack.statusLocked == PlayerAttack.EAttackStatusLocked.Unlocked) {
+							if(attack.statusLocked == PlayerParameters.EStatusLocked.Unlocked) {
 								oneOfThemIsUnlocked = true;
 								break;
 							}

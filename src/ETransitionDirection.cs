@@ -1,0 +1,10 @@
+/// <summary>
+/// The way a menu screen slides out when another one is shown.
+/// </summary>
+public enum ETransitionDirection
+{
+	Up,
+	Down,
+	Left,
+	Right
+}
