@@ -105,6 +105,24 @@ public class LeaderboardsPanel : PopUpPanel {
 			NGUITools.Destroy(victoryScreenSoloItems);
 			NGUITools.Destroy(victoryScreenMultiItems);
 		}
+		
+		FillScores();
+	}
+	
+	/// <summary>
+	/// One row per entry of the board of currentMode, stacked downward from the best score.
+	/// </summary>
+	private void FillScores() {
+		float yTotal = 0.0f;
+		foreach(object score in OnlineScoreManager.instance.GetSortedScores(currentMode)) {
+			Dictionary<string, object> scoreElement = (Dictionary<string, object>)score;
+			string pseudo = scoreElement.ContainsKey("displayname") ? (string)scoreElement["displayname"] : "???";
+			bool isMe = pseudo.CompareTo(Localization.instance.Get("main_menu_game_item_me")) == 0;
+			GameObject go = NGUITools.AddChild(scoresSection, popupLeaderboardScoreItemPrefab);
+			go.GetComponent<PopupLeaderboardScoreItem>().Init(pseudo, long.Parse((string)scoreElement["score"]), (string)scoreElement["character"], isMe);
+			go.transform.localPosition = new Vector3(0.0f, yTotal, 0.0f);
+			yTotal -= NGUIMath.CalculateRelativeWidgetBounds(go.transform).size.y;
+		}
 	}
 	
 	private void DisableButton(GameObject button) {
