@@ -206,6 +206,8 @@ namespace UnityEngine
 
 		internal static void Frame()
 		{
+			// What the host did between frames belongs to the frame before.
+			EndOfFrame();
 			MonoBehaviour[] running = Running().ToArray();
 			foreach (MonoBehaviour b in running)
 			{
