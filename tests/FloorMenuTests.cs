@@ -45,6 +45,7 @@ public class FloorMenuTests : SceneTest
 		Player.PerfectFlow(2);
 		Player.SetCurrentKOTTLevel(2);
 		LeaderboardServer.Post("2", "rival", "Rival of the Tower and Its Streets", 6400, "dolph");
+		LeaderboardServer.Post("2", "anonymous", string.Empty, 100, "gina");
 		List<int> firsts = new List<int>();
 		GameEventManager.OnFirstOnFloor += firsts.Add;
 
@@ -77,10 +78,14 @@ public class FloorMenuTests : SceneTest
 		Assert.Equal("bgFloorCardGold", kot.bgCardSprite.spriteName);
 		Assert.Equal(1f, kot.iconPerfect.alpha);
 		ScoreElement[] rows = kot.scoreSection.GetComponentsInChildren<ScoreElement>();
-		Assert.Equal(new[] { "Rival of the Tower and It... 6 400", "Me 4 100" }, rows.Select(r => r.namePart.GetComponentInChildren<UILabel>().text + " " + r.scorePart.GetComponentInChildren<UILabel>().text));
+		Assert.Equal(new[] { "Rival of the Tower ... 6 400", "Me 4 100", " 100" }, rows.Select(r => r.namePart.GetComponentInChildren<UILabel>().text + " " + r.scorePart.GetComponentInChildren<UILabel>().text));
 		Assert.Equal(new Color(1, 0.8f, 0, 1), rows[1].namePart.GetComponentInChildren<UILabel>().color);
 		Assert.Equal(Color.white, rows[0].namePart.GetComponentInChildren<UILabel>().color);
 		Assert.True(rows[1].transform.localPosition.y < rows[0].transform.localPosition.y);
+		UILabel unnamed = rows[2].namePart.GetComponentInChildren<UILabel>();
+		Assert.Equal(ForeignFontManager.instance.GetRealMoneyPriceFont(), unnamed.font);
+		Assert.Equal(new Vector3(16, 16, 1), unnamed.transform.localScale);
+		Assert.Null(rows[0].namePart.GetComponentInChildren<UILabel>().font);
 
 		Click(Floor(kot, 1).gameObject, "Button");
 		Host.Frame();

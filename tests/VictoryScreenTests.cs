@@ -93,6 +93,21 @@ public class VictoryScreenTests : SceneTest
 	}
 
 	[Fact]
+	public void OnlyAFirstGoldOnARatingFloorAsksForTheRatingPrompt()
+	{
+		VictoryScreen screen = Play(Game(EMenuGameMode.Solo, 3), 9500);
+		Assert.Equal(1, PlayerPrefs.GetInt("appiraterShouldBeShown"));
+		Next(screen, "ScorePanel");
+		Next(screen, "MedalPanel");
+		PlayerPrefs.DeleteKey("appiraterShouldBeShown");
+		Object.Destroy(screen.gameObject);
+		Play(Game(EMenuGameMode.Solo, 3), 9600);
+		Assert.False(PlayerPrefs.HasKey("appiraterShouldBeShown"));
+		Play(Game(EMenuGameMode.Solo, 2), 9600);
+		Assert.False(PlayerPrefs.HasKey("appiraterShouldBeShown"));
+	}
+
+	[Fact]
 	public void AFirstBronzeOnAChaptersLastFloorUnlocksTheNextChapterOnce()
 	{
 		VictoryScreen screen = Play(Game(EMenuGameMode.Solo, 4), 4500);

@@ -21,7 +21,7 @@ public class UILabel : UIWidget
 	public string text = string.Empty;
 	public UIFont font;
 
-	public override Vector2 relativeSize { get { return new Vector2(0.5f * (text ?? string.Empty).Length, string.IsNullOrEmpty(text) ? 0f : 1f); } }
+	public override Vector2 relativeSize { get { return new Vector2(0.6f * (text ?? string.Empty).Length, string.IsNullOrEmpty(text) ? 0f : 1f); } }
 }
 
 public class UISprite : UIWidget
@@ -79,7 +79,7 @@ public class UIDraggablePanel : MonoBehaviour
 		UIPanel panel = GetComponent<UIPanel>();
 		float top = (panel != null ? panel.clipRange.y + panel.clipRange.w / 2f : 0f) - transform.localPosition.y;
 		if (b.size.y <= 0f || b.max.y >= top) return false;
-		Vector3 target = transform.localPosition + new Vector3(0f, b.max.y - top, 0f);
+		Vector3 target = transform.localPosition + new Vector3(0f, top - b.max.y, 0f);
 		if (instant) transform.localPosition = target; else SpringPanel.Begin(gameObject, target, 13f);
 		return true;
 	}

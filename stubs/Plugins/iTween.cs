@@ -32,26 +32,16 @@ public class iTween : MonoBehaviour
 		return tween;
 	}
 
-	public static void MoveTo(GameObject target, Hashtable args)
+	static void TweenVector(GameObject target, string type, Hashtable args, Vector3 from, string key)
 	{
-		iTween t = Launch(target, "move", args);
-		t.from = target.transform.position;
-		t.to = (Vector3)args["position"];
+		iTween t = Launch(target, type, args);
+		t.from = from;
+		t.to = (Vector3)args[key];
 	}
 
-	public static void RotateTo(GameObject target, Hashtable args)
-	{
-		iTween t = Launch(target, "rotate", args);
-		t.from = target.transform.localEulerAngles;
-		t.to = (Vector3)args["rotation"];
-	}
-
-	public static void ScaleTo(GameObject target, Hashtable args)
-	{
-		iTween t = Launch(target, "scale", args);
-		t.from = target.transform.localScale;
-		t.to = (Vector3)args["scale"];
-	}
+	public static void MoveTo(GameObject target, Hashtable args) { TweenVector(target, "move", args, target.transform.position, "position"); }
+	public static void RotateTo(GameObject target, Hashtable args) { TweenVector(target, "rotate", args, target.transform.localEulerAngles, "rotation"); }
+	public static void ScaleTo(GameObject target, Hashtable args) { TweenVector(target, "scale", args, target.transform.localScale, "scale"); }
 
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
