@@ -38,10 +38,6 @@ public class MenuGame
 	public long refillScore;
 	public string message = string.Empty;
 
-	public MenuGame()
-	{
-	}
-
 	public MenuGame(string character, EMenuGameMode gameMode)
 	{
 		currentCharacter = character;

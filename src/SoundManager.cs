@@ -10,10 +10,8 @@ public class SoundManager : MonoBehaviour
 	public enum MusicType
 	{
 		None,
-		Menu,
 		IntroCinematic,
-		EndingCinematic,
-		Fight
+		EndingCinematic
 	}
 
 	public enum MenuSoundEvent

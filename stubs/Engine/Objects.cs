@@ -45,7 +45,6 @@ namespace UnityEngine
 		internal bool active = true;
 		public string tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool live)
 		{
@@ -159,7 +158,6 @@ namespace UnityEngine
 			if (c.Step()) routines.Add(c);
 			return c;
 		}
-		public void StopAllCoroutines() { routines.Clear(); }
 	}
 
 	public class YieldInstruction { }
@@ -205,8 +203,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
@@ -221,7 +217,6 @@ namespace UnityEngine
 				localPosition = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
 			}
 		}
-		public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 
@@ -238,13 +233,11 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 
 		/// <summary>The first enabled camera tagged MainCamera, as the engine gives it.</summary>
 		public static Camera main

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static int frameCount;
 		public static float realtimeSinceStartup { get { return time; } }
 	}
 
@@ -38,7 +37,7 @@ namespace UnityEngine
 		public static void LogError(object message) { Write("Error", message); }
 	}
 
-	public enum SystemLanguage { English, French, German, Spanish, Italian, Japanese, Chinese, Unknown }
+	public enum SystemLanguage { English, French, Japanese }
 
 	public static class Application
 	{
@@ -99,12 +98,9 @@ namespace UnityEngine
 		static void Set(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetInt32() : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue; }
 		public static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(Values)); }
 

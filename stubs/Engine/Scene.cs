@@ -277,7 +277,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = frameLength;
 			Time.time += frameLength;
-			Time.frameCount++;
 			Scene.Frame();
 		}
 
@@ -293,7 +292,6 @@ namespace UnityEngine
 			Scene.Reset();
 			levels.Clear();
 			Time.time = 0f;
-			Time.frameCount = 0;
 			Application.Reset();
 			PlayerPrefs.Reset();
 			Debug.logs.Clear();

@@ -46,7 +46,6 @@ public class UIImageButton : MonoBehaviour
 	public UISprite target;
 	public string normalSprite;
 	public string hoverSprite;
-	public string pressedSprite;
 }
 
 /// <summary>Sends functionName to target (or to its own object) when clicked.</summary>
@@ -114,13 +113,6 @@ public class SpringPanel : MonoBehaviour
 
 public static class NGUITools
 {
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		Parent(go, parent);
-		return go;
-	}
-
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = (GameObject)Object.Instantiate(prefab);
