@@ -133,7 +133,7 @@ public class PlayerParameters : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Floor 1 is always open; any other opens once the floor before it has a bronze record.
+	/// Floor 1 is always open; any other opens once every floor before it has a bronze record.
 	/// </summary>
 	public bool IsFloorUnlocked(int floor)
 	{
@@ -142,7 +142,14 @@ public class PlayerParameters : MonoBehaviour
 			return floor == 1;
 		}
 		List<RoundInfo> rounds = GameParameters.GetInstance().roundLists;
-		return floor <= rounds.Count && getBestScoreSoloForFloor(floor - 1) >= rounds[floor - 2].bronzeScore;
+		for (int previous = 1; previous < floor; previous++)
+		{
+			if (previous > rounds.Count || getBestScoreSoloForFloor(previous) < rounds[previous - 1].bronzeScore)
+			{
+				return false;
+			}
+		}
+		return floor <= rounds.Count;
 	}
 
 	public void PerfectFlow(int floor)

@@ -155,13 +155,47 @@ public class FloorMenuTests : SceneTest
 	}
 
 	[Fact]
-	public void AStoredFloorThatIsNoLongerUnlockedFallsBackToFloorOne()
+	public void AStoredFloorBehindABrokenMedalChainFallsBackToFloorOne()
 	{
-		Player.SetCurrentKOTTLevel(7);
+		for (int floor = 1; floor <= 5; floor++)
+		{
+			Player.setBestScoreForFloor(floor * 1000, floor, "parker", false);
+		}
+		Player.setBestScoreForFloor(5999, 6, "parker", false);
+		Player.setBestScoreForFloor(15000, 7, "parker", false);
+		Player.setBestScoreForFloor(9000, 8, "parker", false);
+		Player.SetCurrentKOTTLevel(8);
 		KingOfTheTowerScene kot = StartFloorMenu();
+		Assert.EndsWith("(more medals needed)", Floor(kot, 8).floorName.text);
 		Assert.True(Selected(Floor(kot, 1)));
 		Assert.Equal(1, Player.GetCurrentKOTTLevel());
 		Assert.True(Chapter(kot, 1).isOpen);
+
+		kot.OnFight();
+		Host.Frame();
+		Host.Frame();
+		OpenPanel().GetComponentsInChildren<CharacterSelectionButton>().First().SendMessage("OnClick");
+		Host.Frame();
+		Assert.Equal(1, MenuManager.getInstance().currentMenuGame.round);
+	}
+
+	[Fact]
+	public void OpeningAChapterHigherUpAfterTheListScrolledDownSpringsTheListBack()
+	{
+		for (int floor = 1; floor <= 9; floor++)
+		{
+			Player.setBestScoreForFloor(floor * 1000, floor, "parker", false);
+		}
+		Player.SetCurrentKOTTLevel(10);
+		KingOfTheTowerScene kot = StartFloorMenu();
+		Host.Run(1f);
+		Assert.True(Chapter(kot, 3).isOpen);
+		Assert.True(kot.scrollPanel.transform.localPosition.y > 0f);
+
+		Click(Chapter(kot, 1).gameObject, "Header");
+		Host.Run(2f);
+		Assert.True(Chapter(kot, 1).isOpen);
+		Assert.All(Chapter(kot, 1).floorsPanel.GetComponentsInChildren<FloorMenuItem>(true), f => Assert.True(f.gameObject.activeSelf));
 	}
 
 	[Fact]

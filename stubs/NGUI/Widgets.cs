@@ -71,14 +71,20 @@ public class UIDraggablePanel : MonoBehaviour
 	public delegate void OnDragFinished();
 	public OnDragFinished onDragFinished;
 
-	/// <summary>Springs the content back so its top is not below the top of the clipped area.</summary>
+	/// <summary>
+	/// Springs the content back within the clipped area on both edges: content taller than the area
+	/// covers it, shorter content lies inside it.
+	/// </summary>
 	public bool RestrictWithinBounds(bool instant)
 	{
 		Bounds b = NGUIMath.CalculateRelativeWidgetBounds(transform);
 		UIPanel panel = GetComponent<UIPanel>();
-		float top = (panel != null ? panel.clipRange.y + panel.clipRange.w / 2f : 0f) - transform.localPosition.y;
-		if (b.size.y <= 0f || b.max.y >= top) return false;
-		Vector3 target = transform.localPosition + new Vector3(0f, top - b.max.y, 0f);
+		float height = panel != null ? panel.clipRange.w : 0f;
+		float top = (panel != null ? panel.clipRange.y + height / 2f : 0f) - transform.localPosition.y;
+		float spare = System.Math.Max(0f, b.size.y - height);
+		float offset = b.max.y > top + spare ? top + spare - b.max.y : System.Math.Max(0f, top - height - spare - b.min.y);
+		if (b.size.y <= 0f || offset == 0f) return false;
+		Vector3 target = transform.localPosition + new Vector3(0f, offset, 0f);
 		if (instant) transform.localPosition = target; else SpringPanel.Begin(gameObject, target, 13f);
 		return true;
 	}
