@@ -107,6 +107,7 @@ public class PlayerParameters : MonoBehaviour
 	public void setBestScoreForMulti(long score, string character)
 	{
 		PlayerPrefs.SetString("bestScoreMulti", score.ToString());
+		OnlineScoreManager.instance.PostScore("SCORE_MULTI", score, character);
 	}
 
 	public int GetBestFloorMulti()

@@ -412,6 +412,8 @@ public class VictoryScreen : MonoBehaviour
 			}
 			else if(menuGame.mode == MenuGame.EMenuGameMode.Multi && (menuGame.state == MenuGame.EMenuGameState.Relay || menuGame.state == MenuGame.EMenuGameState.Won) && menuGame.GetEffectivelyPlayedOtherCharacter() != null && menuGame.GetEffectivelyPlayedOtherCharacter().CompareTo(string.Empty) != 0)
 			{
+				state = EVictoryScreenState.message;
+				NGUITools.SetActive(messagePanel, true);
 			}
 			else
 			{

@@ -167,9 +167,30 @@ public class VictoryScreenTests : SceneTest
 
 		Next(screen, "ScorePanel");
 		Next(screen, "ChallengesPanel");
+		PopupLeaderboardScoreItem row = OpenPanel().GetComponentInChildren<PopupLeaderboardScoreItem>();
+		Assert.Equal("Me 3 000", row.namePart.GetComponentInChildren<UILabel>().text + " " + row.scorePart.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("challengeAvatar_parker", row.characterAvatar.spriteName);
 		Press("MultiItems/NextButton");
 		Assert.Equal("loadingScene", Application.loadedLevelName);
 		Assert.Equal(MenuGame.EMenuGameState.Continue, game.state);
+	}
+
+	[Fact]
+	public void ARelayPlayedBesideThePartnersCharacterEndsOnTheMessageAndIsHandedBack()
+	{
+		MenuGame relay = Game(EMenuGameMode.Multi, 4);
+		relay.owner = "lee";
+		relay.state = MenuGame.EMenuGameState.Relay;
+		relay.otherCharacter = "gina";
+		relay.relayPlayer = "kim";
+		VictoryScreen screen = Play(relay, 2500);
+		Next(screen, "ScorePanel");
+		Assert.True(screen.messagePanel.activeSelf);
+		Next(screen, "MessagePanel");
+		Assert.Equal(MenuGame.EMenuGameState.Won, relay.state);
+		Assert.Equal(string.Empty, relay.relayPlayer);
+		Assert.Contains(relay.id, PlayerPrefs.GetString("savedGames"));
+		Assert.Equal("MainMenuScene", Application.loadedLevelName);
 	}
 
 	[Fact]
