@@ -15,8 +15,9 @@ public class IAPTests : SceneTest
 
 	static IAPManager StartStore()
 	{
-		StartManagers();
-		IAPManager manager = new GameObject("IAPManager").AddComponent<IAPManager>();
+		GameObject managers = Spawn("Managers/Managers");
+		IAPManager manager = IAPManager.instance;
+		Assert.Same(managers.GetComponent<IAPManager>(), manager);
 		listsLoaded = 0;
 		manager.ProductsListLoaded += () => listsLoaded++;
 		Host.Frame();
