@@ -4,7 +4,5 @@
 public enum ETransitionDirection
 {
 	Up,
-	Down,
-	Left,
-	Right
+	Left
 }

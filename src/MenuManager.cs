@@ -71,9 +71,7 @@ public class MenuManager : MonoBehaviour
 		switch (direction)
 		{
 			case ETransitionDirection.Up: return new Vector3(0.0f, Screen.height, 0.0f);
-			case ETransitionDirection.Down: return new Vector3(0.0f, -Screen.height, 0.0f);
-			case ETransitionDirection.Left: return new Vector3(-Screen.width, 0.0f, 0.0f);
-			default: return new Vector3(Screen.width, 0.0f, 0.0f);
+			default: return new Vector3(-Screen.width, 0.0f, 0.0f);
 		}
 	}
 

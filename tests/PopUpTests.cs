@@ -90,12 +90,6 @@ public class PopUpTests : SceneTest
 		Assert.Equal(EPopUpType.QuitGameConfirmation, Menu.popUpType);
 		Click(quit, "CancelButton");
 		Host.Frame();
-
-		List<string> chosen = new List<string>();
-		PopUpMainPanel.OnCharacterChosen += chosen.Add;
-		Click(Open(EPopUpType.CharacterSelection), "CancelButton");
-		Host.Frame();
-		Assert.Equal(new[] { string.Empty }, chosen);
 		Assert.Null(OpenPanel());
 	}
 

@@ -22,15 +22,13 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Every line logged, with its level; echoed to the console when echo is set.</summary>
+		/// <summary>Every line logged, with its level.</summary>
 		public static readonly List<string> logs = new List<string>();
-		public static bool echo;
 
 		static void Write(string level, object message)
 		{
 			string line = level + ": " + message;
 			logs.Add(line);
-			if (echo) Console.WriteLine(line);
 		}
 		public static void Log(object message) { Write("Log", message); }
 		public static void LogWarning(object message) { Write("Warning", message); }
