@@ -138,19 +138,19 @@ public class PlayerParameters : MonoBehaviour
 	/// </summary>
 	public bool IsFloorUnlocked(int floor)
 	{
-		if (floor <= 1)
-		{
-			return floor == 1;
-		}
 		List<RoundInfo> rounds = GameParameters.GetInstance().roundLists;
+		if (floor < 1 || floor > rounds.Count)
+		{
+			return false;
+		}
 		for (int previous = 1; previous < floor; previous++)
 		{
-			if (previous > rounds.Count || getBestScoreSoloForFloor(previous) < rounds[previous - 1].bronzeScore)
+			if (getBestScoreSoloForFloor(previous) < rounds[previous - 1].bronzeScore)
 			{
 				return false;
 			}
 		}
-		return floor <= rounds.Count;
+		return true;
 	}
 
 	public void PerfectFlow(int floor)
