@@ -196,6 +196,7 @@ public class FloorMenuItem : MonoBehaviour
         else if (OnlineScoreManager.instance.AmIFirstOnFloor(floor))
         {
             crownIcon.alpha = 1.0f;
+            CrownSprite.transform.parent.localScale = Vector3.one;
         }
     }
 

@@ -325,7 +325,7 @@ public class PopUpMainPanel : MonoBehaviour {
 				if(!string.IsNullOrEmpty(email)) {
 					// Adds the player's email and game mode to the survey link as prefilled form
 					// fields.
-					surveyUrl += "&entry_27=" + email;
+					surveyUrl += "&entry_27=" + System.Uri.EscapeDataString(email);
 				}
 				MenuGame currentGame = MenuManager.getInstance().currentMenuGame;
 				if(currentGame != null) {

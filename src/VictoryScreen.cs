@@ -322,9 +322,9 @@ public class VictoryScreen : MonoBehaviour
 		// Setting test in the inspector reruns Start with testing mode on.
 		if(test)
 		{
+			isTesting = true;
 			Start();
 			test = false;
-			isTesting = true;
 		}
 		
 		// Runs once, on the first frame after Start. Only a solo win prepares the medal panel.

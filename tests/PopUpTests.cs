@@ -80,7 +80,7 @@ public class PopUpTests : SceneTest
 		Menu.currentMenuGame = new MenuGame("parker", MenuGame.EMenuGameMode.Multi);
 		Click(Open(EPopUpType.BetaTest), "ValidateButton");
 		Host.Frame();
-		Assert.Equal(Tweakables.betaTestFormLink + "&entry_27=kim@example.com&entry_23=Combo+Crew+Mode", Application.openedURLs[2]);
+		Assert.Equal(Tweakables.betaTestFormLink + "&entry_27=kim%40example.com&entry_23=Combo+Crew+Mode", Application.openedURLs[2]);
 		Assert.Null(OpenPanel());
 
 		GameObject quit = Open(EPopUpType.QuitGameConfirmation);
