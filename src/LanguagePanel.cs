@@ -48,7 +48,7 @@ public class LanguagePanel : PopUpPanel {
 		}
 		
 		foreach(TextAsset asset in languagesForUI) {
-			GameObject newLanguageItemObject = (GameObject)NGUITools.AddChild(languagesSection, languageItemPrefab);
+			GameObject newLanguageItemObject = NGUITools.AddChild(languagesSection, languageItemPrefab);
 			LanguageItem newLanguageItem = newLanguageItemObject.GetComponent<LanguageItem>();
 			
 			if(newLanguageItem.Init(asset.name)) {

@@ -73,7 +73,7 @@ public class PopUpMainPanel : MonoBehaviour {
 		
 		// A missing prefab is only logged, so this line and the ones after it still run on the
 		// null result.
-		panelObject = NGUITools.AddChild(anchor, prefabObject as GameObject);
+		panelObject = NGUITools.AddChild(anchor, prefabObject);
 
 		
 		
