@@ -136,10 +136,10 @@ public class FloorMenuItem : MonoBehaviour
 			imageButton.enabled = false;
 			// Only the sound component is null-checked; the other two button components are
 			// assumed present on the prefab.
-			ButtonSoundArena buttonMessage2 = GetComponentInChildren<ButtonSoundArena>();
-			if (buttonMessage2)
+			ButtonSoundArena buttonSound = GetComponentInChildren<ButtonSoundArena>();
+			if (buttonSound)
 			{
-				buttonMessage2.enabled = false;
+				buttonSound.enabled = false;
 			}
 		}
 		return retStatus;

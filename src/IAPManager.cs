@@ -13,7 +13,7 @@ public class IAPManager : MonoBehaviour
 	public delegate void IAPManagerEvents();
 	public event IAPManagerEvents ProductsListLoaded;
 	
-	#region product products
+	#region Google product info
 	List<GoogleSkuInfo> productsList;
 	#endregion
 	

@@ -75,7 +75,7 @@ public class LeaderboardsPanel : PopUpPanel {
 				// In solo mode, mode holds the round number as text, and roundLists is indexed
 				// from zero, so round 1 maps to entry 0.
 				int round = int.Parse(mode);
-				int threeStarScore = GameParameters.GetInstance().roundLists[round - 1].bronzeScore;
+				int bronzeScore = GameParameters.GetInstance().roundLists[round - 1].bronzeScore;
 				long bestScore = PlayerParameters.getInstance().getBestScoreSoloForFloor(mode);
 				// A freshly unlocked chapter blocks menu and restart, which leaves continue as the
 				// only way forward.
@@ -83,7 +83,7 @@ public class LeaderboardsPanel : PopUpPanel {
 					DisableButton(soloMenuButton);
 					DisableButton(soloRestartButton);
 				}
-				else if(bestScore < threeStarScore) {
+				else if(bestScore < bronzeScore) {
 					DisableButton(soloContinueButton);
 				}
 			}
